@@ -98,7 +98,7 @@ public class AdsManager : MonoBehaviour
 			if(Instance.isClickVideoCoin){
 				Reward ();
 			}else{
-				GamePlayController.Instance.AfterRetrieve();
+				GamePlayHandler.Instance.AfterRetrieve();
 			}
 			break;
 		case ShowResult.Skipped:
@@ -108,7 +108,7 @@ public class AdsManager : MonoBehaviour
 			NoticeHandler.Instance.ShowNotice ();
 			// On failure the run is resumed anyway so the player is not left stuck mid-game.
 			if (GameManager.Instance.isPlaying) {
-				GamePlayController.Instance.AfterRetrieve ();
+				GamePlayHandler.Instance.AfterRetrieve ();
 			}
 			Debug.LogError ("The ad failed to be shown.");
 			break;
@@ -121,7 +121,7 @@ public class AdsManager : MonoBehaviour
 		// instead of inside the ad callback.
 		if (isClickVideoRetrieve) {
 			Debug.Log ("AfterRetrieve");
-			GamePlayController.Instance.AfterRetrieve ();
+			GamePlayHandler.Instance.AfterRetrieve ();
 			isClickVideoRetrieve = false;
 		}
 	}
@@ -150,7 +150,7 @@ public class AdsManager : MonoBehaviour
 				HomeHandler.Instance.MoveCoinTextHome (HomeHandler.Instance.txtVideoCoin, () => {
 					Debug.Log("update giua");
 					int current = GameManager.Instance.iCoin.get();
-					StartCoroutine (HomeController.Instance.AddCoin (current, current + 5, () => {
+					StartCoroutine (HomeHandler.Instance.AddCoin (current, current + 5, () => {
 						GameManager.Instance.iCoin.add(5);
 						Debug.Log("update trong");
 						PlayerPrefs.SetInt ("Coin", GameManager.Instance.iCoin.get());

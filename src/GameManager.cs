@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
 
     private void Start()
     {
-        Advertisement.Initialize(AdsManager.Instance.videoId, true);
+        Advertisement.Initialize(AdsManager.Instance.unityAds, true);
         AdsManager.Instance.ShowBanner();
         AdsManager.Instance.LoadFull();
         AdsManager.Instance.LoadVideo();
@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
     }
     public void SpawnShield()
     {
-        randomcoin = Random.Range(-5f, -5f);
+        randomcoin = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
         shield = EZ_PoolManager.Spawn(prb_Shield.transform, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
         shield.localPosition = new Vector3(spawn_Pos[random].position.x + randomcoin, spawn_Pos[random].position.y + randomcoin, 0);
@@ -359,7 +359,7 @@ public class GameManager : MonoBehaviour
 
             // The coin animation starts from the old balance while iCoin and PlayerPrefs take the
             // +20 at once.
-            StartCoroutine(HomeController.Instance.AddCoin(from, from + 20, () => { GamePlayHandler.Instance.UpdateUICoin(PlayerPrefs.GetInt("Coin"));}));
+            StartCoroutine(HomeHandler.Instance.AddCoin(from, from + 20, () => { GamePlayHandler.Instance.UpdateUICoin(PlayerPrefs.GetInt("Coin"));}));
             Instance.iCoin.add(20);
             PlayerPrefs.SetInt("Coin", Instance.iCoin.get());
             Analytic.Instance.FireBaseLogCoin(20);
@@ -377,7 +377,7 @@ public class GameManager : MonoBehaviour
 
                 int from = Instance.iCoin.get();
                 
-                StartCoroutine(HomeController.Instance.AddCoin(from, from + 20, () => { GamePlayHandler.Instance.UpdateUICoin(PlayerPrefs.GetInt("Coin"));}));
+                StartCoroutine(HomeHandler.Instance.AddCoin(from, from + 20, () => { GamePlayHandler.Instance.UpdateUICoin(PlayerPrefs.GetInt("Coin"));}));
                 Instance.iCoin.add(20);
                 PlayerPrefs.SetInt("Coin", Instance.iCoin.get());
                 Analytic.Instance.FireBaseLogCoin(20);

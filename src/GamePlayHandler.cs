@@ -179,6 +179,28 @@ public class GamePlayHandler : MonoBehaviour {
         
 
     }
+    public void Btn_Play()
+    {
+        GameManager.Instance.isHome = false;
+        GameManager.Instance.isPlaying = true;
+        HomeHandler.Instance.HideHome();
+        ShowUIPlay();
+    }
+    /// <summary>
+    /// Resumes the run after a watched video with full lives. The video retrieve is then used, so
+    /// the next death goes straight to game over.
+    /// </summary>
+    public void AfterRetrieve()
+    {
+        HideRetrieve();
+        isWaitForRetrieve = false;
+        isShowVideoRetrieve = true;
+        tempPlayer.SetActive(true);
+        tempPlayer.GetComponentInChildren<PlayerPhysicController>().life = totalLife;
+        LifeInit();
+        GameManager.Instance.isDie = false;
+        GameManager.Instance.isWait2s = false;
+    }
     public void ShowRetrieve()
     {
         retrieve.SetActive(true);

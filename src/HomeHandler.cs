@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -105,6 +106,19 @@ public class HomeHandler : MonoBehaviour
             txtCoin.gameObject.SetActive(false);
             a?.Invoke();
         });
+    }
+    /// <summary>
+    /// Counts the gameplay coin text up by one a frame from `from` to `to`, then runs `a`.
+    /// </summary>
+    public IEnumerator AddCoin(int from, int to, Action a)
+    {
+        while (from < to)
+        {
+            from++;
+            GamePlayHandler.Instance.UpdateUICoin(from);
+            yield return null;
+        }
+        a?.Invoke();
     }
     public void Btn_Ads()
     {
