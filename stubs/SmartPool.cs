@@ -29,21 +29,12 @@ class Pool
 
     public GameObject Spawn(GameObject prefab, Vector3 position)
     {
-        GameObject copy;
-        if (free.TryGetValue(prefab, out Stack<GameObject> waiting) && waiting.Count > 0)
-        {
-            copy = waiting.Pop();
-            copy.transform.localPosition = position;
-            copy.SetActive(true);
-            Debug.Log("Pool: reused " + copy.name);
-        }
-        else
-        {
-            copy = Object.Instantiate(prefab, holder);
-            copy.transform.localPosition = position;
-            prefabOf[copy] = prefab;
-            Debug.Log("Pool: new " + copy.name);
-        }
+        bool reused = free.TryGetValue(prefab, out Stack<GameObject> waiting) && waiting.Count > 0;
+        GameObject copy = reused ? waiting.Pop() : Object.Instantiate(prefab, holder);
+        prefabOf[copy] = prefab;
+        copy.transform.localPosition = position;
+        copy.SetActive(true);
+        Debug.Log("Pool: " + (reused ? "reused " : "new ") + copy.name);
         return copy;
     }
 

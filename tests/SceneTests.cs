@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Builds the scene in this process once, for what no command reaches.</summary>
+public class LoadedScene
+{
+    public readonly string Folder = Directory.CreateTempSubdirectory().FullName;
+
+    public LoadedScene()
+    {
+        Directory.SetCurrentDirectory(Folder);
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
+        SceneManager.AddScene("Game", GameScene.Build);
+        SceneManager.LoadScene("Game");
+        Engine.Run(Time.deltaTime);
+    }
+}
+
+public class SceneTests : IClassFixture<LoadedScene>
+{
+    readonly LoadedScene scene;
+
+    public SceneTests(LoadedScene scene) => this.scene = scene;
+
+    [Fact]
+    public void SteeringSetsTheDirectionAndTheFirstStraightPlaysATrack()
+    {
+        GameManager manager = GameManager.Instance;
+        AudioSource music = SoundController.Instance.sourceMusic;
+        manager.TurnLeft();
+        Assert.Equal(1, manager.carDirect);
+        manager.TurnRight();
+        Assert.Equal(2, manager.carDirect);
+        manager.GoStraight();
+        Assert.Equal(0, manager.carDirect);
+        Assert.Contains(music.clip.name, new[] { "InGame1", "InGame2" });
+        music.clip = null;
+        manager.GoStraight();
+        Assert.Null(music.clip);
+    }
+
+    [Fact]
+    public void QuittingWithResetAllWipesEverySavedValue()
+    {
+        Engine.Run(1);
+        Assert.NotEmpty(File.ReadAllLines(Path.Combine(scene.Folder, "playerprefs.txt")));
+        GameManager.Instance.isResetAll = true;
+        Engine.Quit();
+        Assert.Empty(File.ReadAllLines(Path.Combine(scene.Folder, "playerprefs.txt")));
+    }
+
+    [Fact]
+    public void ADeadParticleEffectGoesBackToItsPool()
+    {
+        var effect = new GameObject("HitEffect");
+        effect.SetActive(false);
+        effect.AddComponent<ParticleSystem>();
+        effect.AddComponent<AutoDespawnParticle>();
+        GameObject copy = SmartPool.Instance.Spawn(effect, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+        copy.GetComponent<ParticleSystem>().Play();
+        Engine.Run(0.9f);
+        Assert.True(copy.activeSelf);
+        Engine.Run(0.2f);
+        Assert.False(copy.activeSelf);
+    }
+}
