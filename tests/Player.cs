@@ -16,7 +16,10 @@ public class Player
 {
     const string Offline = "http://127.0.0.1:1";
     static readonly Lazy<string> online = new Lazy<string>(AnsweringOk);
-    public readonly string Folder = Directory.CreateTempSubdirectory().FullName;
+    public readonly string Folder = NewFolder();
+
+    /// <summary>A fresh working folder under the build output.</summary>
+    public static string NewFolder() => Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "runs", Guid.NewGuid().ToString("N"))).FullName;
 
     public string Play(string commands, bool online = false, string unityAds = null)
     {
@@ -78,7 +81,10 @@ public class Player
             {
                 using TcpClient client = listener.AcceptTcpClient();
                 NetworkStream stream = client.GetStream();
-                stream.Read(new byte[4096]);
+                string request = "";
+                byte[] buffer = new byte[4096];
+                int read;
+                while (!request.Contains("\r\n\r\n") && (read = stream.Read(buffer)) > 0) request += Encoding.ASCII.GetString(buffer, 0, read);
                 stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
             }
         }) { IsBackground = true }.Start();

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Builds the scene in this process once, for what no command reaches.</summary>
 public class LoadedScene
 {
-    public readonly string Folder = Directory.CreateTempSubdirectory().FullName;
+    public readonly string Folder = Player.NewFolder();
 
     public LoadedScene()
     {
