@@ -25,11 +25,7 @@ namespace GoogleMobileAds.Api
         public string Message;
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
@@ -99,7 +95,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Debug.Log("AdMob: video played");
             OnAdCompleted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 5 });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

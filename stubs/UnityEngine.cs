@@ -117,7 +117,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
     }
 
     public class Transform : Component, IEnumerable
@@ -127,7 +126,6 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Vector3 position => parent is null ? localPosition : parent.position + localPosition;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -229,8 +227,7 @@ namespace UnityEngine
             building = true;
             build();
             building = false;
-            foreach (GameObject o in objects.ToList().Where(o => o.activeInHierarchy))
-                foreach (MonoBehaviour m in o.GetComponents<MonoBehaviour>().Where(m => !m.awoken)) Wake(m);
+            foreach (GameObject root in objects.Where(o => o.transform.parent is null && !o.kept).ToList()) Activate(root);
             DestroyPending();
         }
 
@@ -338,8 +335,7 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public Vector3 eulerAngles;
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
+        public static Quaternion Euler(float x, float y, float z) => new Quaternion();
     }
 
     public struct Color
