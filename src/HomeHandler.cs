@@ -84,11 +84,10 @@ public class HomeHandler : MonoBehaviour
     }
     public void MoveCoinText(Transform txtCoin, Action a)
     {
-        // Reparenting first makes the local move below relative to coinPos; the target takes
-        // coinPos's world x and y as local coordinates.
+        // Reparenting first makes the local move below relative to coinPos, so the text ends on it.
         txtCoin.SetParent(coinPos);
        
-        txtCoin.DOLocalMove(new Vector3(coinPos.position.x, coinPos.position.y ,0f), 1f).OnComplete(()=> {
+        txtCoin.DOLocalMove(new Vector3(0f, 0f, 0f), 1f).OnComplete(()=> {
             txtCoin.gameObject.SetActive(false);
             a?.Invoke();
         });
@@ -102,7 +101,7 @@ public class HomeHandler : MonoBehaviour
         videoAdsButon.interactable = false;
         StayAdsText.color = videoAdsButon.colors.disabledColor;
         Debug.Log("sau khi set parnt");
-        txtCoin.DOLocalMove(new Vector3(coinPos.position.x, coinPos.position.y, 0f), 1f).OnComplete(() => {
+        txtCoin.DOLocalMove(new Vector3(0f, 0f, 0f), 1f).OnComplete(() => {
             txtCoin.gameObject.SetActive(false);
             a?.Invoke();
         });

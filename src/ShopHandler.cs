@@ -30,7 +30,7 @@ public class ShopHandler : MonoBehaviour
     public void MoveCoinTextShop(Text txtMove, Action a)
     {
         txtMove.transform.SetParent(coinPos);
-        txtMove.transform.DOLocalMove(new Vector3(coinPos.position.x, coinPos.position.y, 0f), 1f).OnComplete(() => {
+        txtMove.transform.DOLocalMove(new Vector3(0f, 0f, 0f), 1f).OnComplete(() => {
             txtMove.gameObject.SetActive(false);
             a?.Invoke();
         });

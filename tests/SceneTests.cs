@@ -66,4 +66,20 @@ public class SceneTests : IClassFixture<LoadedScene>
         Engine.Run(0.2f);
         Assert.False(copy.activeSelf);
     }
+
+    [Fact]
+    public void MovedCoinTextsLandOnTheirCounter()
+    {
+        HomeHandler home = HomeHandler.Instance;
+        ShopHandler shop = ShopHandler.Instance;
+        home.MoveCoinText(home.textCoin[0], null);
+        home.MoveCoinTextHome(home.txtVideoCoin, null);
+        shop.MoveCoinTextShop(shop.MoveAdsText, null);
+        Engine.Run(1.1f);
+        foreach (var (text, counter) in new[] { (home.textCoin[0], home.coinPos), (home.txtVideoCoin, home.coinPos), (shop.MoveAdsText.transform, shop.coinPos) })
+        {
+            Assert.Equal(counter.position.x, text.position.x, 3);
+            Assert.Equal(counter.position.y, text.position.y, 3);
+        }
+    }
 }
