@@ -170,6 +170,8 @@ public class AdsManager : MonoBehaviour
 
 	public void LoadBanner ()
 	{
+		if (banner != null)
+			banner.Destroy ();
 		banner = new BannerView (bannerId, AdSize.SmartBanner, AdPosition.Bottom);
 		AdRequest request = new AdRequest.Builder().Build();
 		banner.LoadAd (request);
@@ -182,6 +184,8 @@ public class AdsManager : MonoBehaviour
 
 	public void LoadFull ()
 	{
+		if (full != null)
+			full.Destroy ();
 		full = new InterstitialAd (fullId);
 		AdRequest request = new AdRequest.Builder().Build();
 		full.LoadAd (request);

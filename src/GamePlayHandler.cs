@@ -122,7 +122,10 @@ public class GamePlayHandler : MonoBehaviour {
     /// </summary>
     public void UpdateUILife()
     {
-        Destroy(lifeParent.GetChild(0).gameObject);
+        // Off the parent at once, so a second call in the same frame takes the next icon.
+        Transform icon = lifeParent.GetChild(0);
+        icon.SetParent(null);
+        Destroy(icon.gameObject);
     }
     public void ShowUIPlay()
     {

@@ -87,6 +87,7 @@ public class GoogleService : MonoBehaviour {
         {
 			action (true);
         }
+        www.Dispose();
     }
 
 }

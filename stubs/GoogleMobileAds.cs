@@ -44,6 +44,12 @@ namespace GoogleMobileAds.Api
         {
             if (loaded) Debug.Log("AdMob: banner shown");
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Debug.Log("AdMob: banner destroyed");
+        }
     }
 
     public class InterstitialAd
@@ -61,6 +67,12 @@ namespace GoogleMobileAds.Api
         }
 
         public bool IsLoaded() => loaded;
+
+        public void Destroy()
+        {
+            loaded = false;
+            Debug.Log("AdMob: interstitial destroyed");
+        }
 
         public void Show()
         {

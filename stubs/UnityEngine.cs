@@ -360,7 +360,8 @@ namespace UnityEngine
     }
 
     /// <summary>Does the GET at once with HttpClient, which honours http_proxy.</summary>
-    public class WWW
+    /// <summary>The answer is read and released in the constructor, so Dispose has nothing left to free.</summary>
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string error;
@@ -377,6 +378,8 @@ namespace UnityEngine
                 error = e.GetBaseException().Message;
             }
         }
+
+        public void Dispose() { }
     }
 
     /// <summary>Kept in playerprefs.txt in the working folder, one key=value a line.</summary>

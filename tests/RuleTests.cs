@@ -68,7 +68,8 @@ public class RuleTests
         int shown = System.Array.IndexOf(lines, "AdMob: interstitial shown");
         Assert.True(shown > System.Array.IndexOf(lines, "GameManager"));
         Assert.Equal(1, Count(output, "AdMob: interstitial shown"));
-        Assert.StartsWith("AdMob: interstitial loaded", lines[shown + 1]);
+        Assert.Equal("AdMob: interstitial destroyed", lines[shown + 1]);
+        Assert.StartsWith("AdMob: interstitial loaded", lines[shown + 2]);
     }
 
     [Fact]
