@@ -359,8 +359,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    /// <summary>Does the GET at once with HttpClient, which honours http_proxy.</summary>
-    /// <summary>The answer is read and released in the constructor, so Dispose has nothing left to free.</summary>
+    /// <summary>
+    /// Does the GET at once with HttpClient, which honours http_proxy. The answer is released there,
+    /// so Dispose has nothing left to free.
+    /// </summary>
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
