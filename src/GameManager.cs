@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
     public int total_Current_obstacle;
 
     int random;
-    float randomcoin;
+    float randomOffset;
     Quaternion spawn_Rotation;
     Transform coin;
     Transform shield;
@@ -222,19 +222,19 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void SpawnCop(Transform cop)
     {
-        randomcoin = Random.Range(-5f, 5f);
+        randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
         cop = EZ_PoolManager.Spawn(cop, spawn_Pos[0].localPosition, spawn_Rotation);
-        cop.localPosition = new Vector3(spawn_Pos[random].position.x + randomcoin, spawn_Pos[random].position.y + randomcoin, 0);
+        cop.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
         total_Current_cop++;
     }
     public void SpawnCop2(Transform cop)
     {
         
-        randomcoin = Random.Range(-5f, 5f);
+        randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
         cop = EZ_PoolManager.Spawn(cop, spawn_Pos[0].localPosition, spawn_Rotation);
-        cop.localPosition = new Vector3(spawn_Pos[random].position.x + randomcoin, spawn_Pos[random].position.y + randomcoin, 0);
+        cop.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
 
         // Raises the second-cop cap by one per 500 points. At 1000 points, 1000/500 = 2 >= 1 + 1,
         // so the cap goes from 1 to 2. It rises at most one step per spawn.
@@ -247,26 +247,26 @@ public class GameManager : MonoBehaviour
     }
     public void SpawnCoin()
     {
-        randomcoin = Random.Range(-5f, 5f);
+        randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
         coin = EZ_PoolManager.Spawn(prb_Coin.transform, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
-        coin.localPosition = new Vector3(spawn_Pos[random].position.x + randomcoin, spawn_Pos[random].position.y + randomcoin, 0);
+        coin.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
         total_Current_coin++;
     }
     public void SpawnShield()
     {
-        randomcoin = Random.Range(-5f, 5f);
+        randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
         shield = EZ_PoolManager.Spawn(prb_Shield.transform, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
-        shield.localPosition = new Vector3(spawn_Pos[random].position.x + randomcoin, spawn_Pos[random].position.y + randomcoin, 0);
+        shield.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
         total_Current_shield++;
     }
     public void SpawnObstacle()
     {
-        randomcoin = Random.Range(-5f, 5f);
+        randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
         obstacle = EZ_PoolManager.Spawn(prb_Obstacle, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
-        obstacle.localPosition = new Vector3(spawn_Pos[random].position.x + randomcoin, spawn_Pos[random].position.y + randomcoin, 0);
+        obstacle.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
         total_Current_obstacle++;
     }
     /// <summary>

@@ -30,24 +30,24 @@ public class GameOverHandler : MonoBehaviour {
     /// </summary>
     public IEnumerator EffecHighScore(int from, int to, Action a)
     {
-        int temp;
+        int step;
 
         if(to<200)
         {
-            temp = 5;
+            step = 5;
         }
         else
         {
-            temp = to / 35;
+            step = to / 35;
         }
 
         
 
-        Debug.Log(temp);
+        Debug.Log(step);
         fireworks.Play();
         while(from<to)
         {
-            from += temp;
+            from += step;
             yield return new WaitForSeconds(0);
             highScore.text = from.ToString();
         }
