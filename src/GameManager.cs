@@ -249,7 +249,7 @@ public class GameManager : MonoBehaviour
     {
         randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
-        coin = EZ_PoolManager.Spawn(prb_Coin.transform, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
+        coin = EZ_PoolManager.Spawn(prb_Coin, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
         coin.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
         total_Current_coin++;
     }
@@ -257,7 +257,7 @@ public class GameManager : MonoBehaviour
     {
         randomOffset = Random.Range(-5f, 5f);
         random = Random.Range(0, 8);
-        shield = EZ_PoolManager.Spawn(prb_Shield.transform, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
+        shield = EZ_PoolManager.Spawn(prb_Shield, spawn_Pos[0].localPosition, Quaternion.Euler(0, 0, 0));
         shield.localPosition = new Vector3(spawn_Pos[random].position.x + randomOffset, spawn_Pos[random].position.y + randomOffset, 0);
         total_Current_shield++;
     }

@@ -38,8 +38,6 @@ public class GamePlayHandler : MonoBehaviour {
 	public bool isWaitForRetrieve;
     public bool isShowVideoRetrieve;
     
-    GameObject go;
-
     bool isClickExit;
 
 
@@ -113,8 +111,7 @@ public class GamePlayHandler : MonoBehaviour {
         lifeArr = new GameObject[totalLife];
         for (int i = 0; i < totalLife; i++)
         {
-            go = Instantiate(prb_Life, lifeParent);
-            lifeArr[i] = go;
+            lifeArr[i] = Instantiate(prb_Life, lifeParent);
         }
     }
     /// <summary>
