@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Player;
 
-/// <summary>The rules and branches that the jobs rest on, played through the example.</summary>
+/// <summary>The rules and branches that play rests on, played through the example.</summary>
 public class RuleTests
 {
     const string Die = "PlayerPhysicController.Hit; PlayerPhysicController.Hit; PlayerPhysicController.Hit";

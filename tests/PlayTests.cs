@@ -2,8 +2,8 @@ using System.Linq;
 using Xunit;
 using static Player;
 
-/// <summary>One test a job of JOBS.md, played through the example as a player would.</summary>
-public class JobTests
+/// <summary>What a player does, each played through the example as a player would.</summary>
+public class PlayTests
 {
     [Fact]
     public void LaunchBuildsTheSavedCarAndStartsTheServices()
